@@ -1,5 +1,4 @@
 using UnityEngine;
-using VacuumShaders.LittlePlanet;
 
 /// <summary>
 /// Base for pooled enemies. Start caches components, Init takes a fresh GUID on each spawn, Kill
@@ -24,6 +23,8 @@ public abstract class clEnemyBase : MonoBehaviour {
 	protected Rigidbody rb;
 
 	protected Collider theCollider;
+
+	public static class ATTACH_STATE { public const int IN_REGULAR_PLAY = 0; public const int REL_POSITION_TO_IMPACT = 5; }
 
 	[Header ("Collider Setup")]
 	public int hasAttached;

@@ -340,6 +340,9 @@ public class clEnemyDispenser : MonoBehaviour {
 						case clPatternDefs.ePatternType.EASY:
 							if (dumpPatternDebugData)
 								Debug.Log("P - Pattern Type changed to MEDIUM!");
+							shuffleDifficultyIndex++;
+							shufflePatternIndexCount = clPatternDefs.lstMediumIndexShuffle.Length;
+							patternType = clPatternDefs.ePatternType.MEDIUM;
 							break;
 						case clPatternDefs.ePatternType.MEDIUM:
 							if (dumpPatternDebugData)

@@ -235,7 +235,7 @@ public class clEnemy_A : clEnemyBase
 		if(!customCollider)
 		{
 			usingCustomCollider = false;
-			theCollider.size		= new Vector3(objectsToActivate[activeMeshIndex].GetComponent<MeshRenderer>().bounds.size.x * colliderUpdateModX, objectsToActivate[activeMeshIndex].GetComponent<MeshRenderer>().bounds.size.y * colliderUpdateModY, objectsToActivate[activeMeshIndex].GetComponent<MeshRenderer>().bounds.size.z * colliderUpdateModZ);
+			((BoxCollider)theCollider).size		= new Vector3(objectsToActivate[activeMeshIndex].GetComponent<MeshRenderer>().bounds.size.x * colliderUpdateModX, objectsToActivate[activeMeshIndex].GetComponent<MeshRenderer>().bounds.size.y * colliderUpdateModY, objectsToActivate[activeMeshIndex].GetComponent<MeshRenderer>().bounds.size.z * colliderUpdateModZ);
 			theCollider.enabled = true;
 		}
 		else

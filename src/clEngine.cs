@@ -226,6 +226,7 @@ public class clEngine : MonoBehaviour {
                 break;
 
                 case STATE_START_GAME:
+                    clGameRefs.pGameManager.mStartFadeOut();
                     currentState = STATE_IDLE;
                 break;
 

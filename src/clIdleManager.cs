@@ -543,6 +543,7 @@ public class clIdleManager : MonoBehaviour {
         {
             this.triggerGameOver = true;
         }
+        EvaluateDelayedOfflineEarnings();
 }
 
     public void ResetForNewRun()

@@ -179,6 +179,7 @@ public class clInterface : MonoBehaviour
 		clNotificationCenter.AddObserver(this, "NTF_BTN_UPGRADE");
 		clNotificationCenter.AddObserver(this, "NTF_BTN_SHOP");
 		clNotificationCenter.AddObserver(this, "NTF_BTN_SETTINGS");
+		clNotificationCenter.AddObserver(this, "NTF_BTN_MAP");
 
 		clNotificationCenter.AddObserver(this, "NTF_BTN_END_RUN");
 
@@ -212,6 +213,7 @@ public class clInterface : MonoBehaviour
 		clNotificationCenter.RemoveObserver(this, "NTF_BTN_UPGRADE");
 		clNotificationCenter.RemoveObserver(this, "NTF_BTN_SHOP");
 		clNotificationCenter.RemoveObserver(this, "NTF_BTN_SETTINGS");
+		clNotificationCenter.RemoveObserver(this, "NTF_BTN_MAP");
 
 		clNotificationCenter.RemoveObserver(this, "NTF_BTN_END_RUN");
 	}

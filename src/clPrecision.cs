@@ -14,6 +14,7 @@ public class clPrecision : MonoBehaviour
 		/// </summary>
 		DONE = 333
     }
+    public const eSTATE cSTATE_IDLE = eSTATE.IDLE;
 
     [HeaderAttribute("Pivot")]
     public clMenuPositionComponent pcPivot;
@@ -50,7 +51,7 @@ public class clPrecision : MonoBehaviour
     public int activeStage;
 
     [HeaderAttribute("Data")]
-    public float[] valStage = new float[1];
+    public float[] valStage = new float[3];
 
     public const int STAGE_STRENGTH = 0;
     public const int STAGE_SPEED = 1;

@@ -10,6 +10,7 @@ using TMPro;
 public class clTutorial : MonoBehaviour
 {
 	public static clTutorial instance = null;
+	public static class stStage { public const int TAP_TO_START = 0; }
 	
 	public TextMeshPro 	txtTap;
 	public TextMeshPro	txtUpgrade;
