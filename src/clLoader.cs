@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The game's start, in the scene. On Awake, before any Start, it makes the managers from their
-/// "Managers/" prefabs and fills clGameRefs, clearing what a previous launch left there, then loads
+/// "Managers/" prefabs and fills clGameRefs, then loads
 /// the pattern defs and the language. Once the game manager has run its Start (which registers it
 /// in clGameRefs) it shows the main menu through mStart, then loads the idle data, whose offline
 /// earnings popup needs that menu, and brings the map in step.
@@ -20,11 +20,6 @@ public class clLoader : MonoBehaviour {
 
 	void Awake()
 	{
-		clGameRefs.pGameManager		= null;
-		clGameRefs.pMenuManager		= null;
-		clGameRefs.pEngine			= null;
-		clGameRefs.pHUD				= null;
-
 		clGameRefs.pLoader			= this;
 		clGameRefs.pProfileManager	= mCreateManager( clGameDefs.cPREFAB_MANAGER_PROFILE_NAME ).GetComponent<clProfileManager>();
 		mCreateManager( clGameDefs.cPREFAB_MANAGER_GAME_NAME );
