@@ -168,7 +168,7 @@ public static class GameScene
 	static Transform Popup(int index, string name, string title)
 	{
 		var g = Obj(name, Popups, default, false);
-		Sprite(name + "Panel", g, 0, 0, 6, 5.5f);
+		Sprite(name + "Panel", g, 0, 0, 6, 5.5f).gameObject.AddComponent<BoxCollider2D>();	// takes the touches meant for what it covers
 		Text(name + "Title", g, 0, 2, title);
 		return (Popups.popupPages[index] = g).transform;
 	}

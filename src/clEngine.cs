@@ -115,6 +115,7 @@ public class clEngine : MonoBehaviour {
             
             case MANAGE_ACTION_MENU:                
                 clGameRefs.pMenuManager.pScript.RequestMenuIndex( 4 );
+                Time.timeScale = 0;
                 break;
             
             case MANAGE_ACTION_EVENT:
@@ -137,6 +138,7 @@ public class clEngine : MonoBehaviour {
             
             case MANAGE_ACTION_MENU:
                 clGameRefs.pMenuManager.pScript.RequestClearMenu();
+                Time.timeScale = 1;
 
                 break;
             

@@ -13,6 +13,8 @@ public class clMenuTouchComponent : MonoBehaviour
 	private bool		pInputEnabled = true;
 	private Collider2D	pCollider;
 
+	private static int	pTapFrame = -1;	// a touch presses one button only, not the one a tap uncovers
+
 	void Awake()
 	{
 		pCollider = GetComponent<Collider2D>();
@@ -25,7 +27,7 @@ public class clMenuTouchComponent : MonoBehaviour
 
 	void Update()
 	{
-		if ( !pInputEnabled )
+		if ( !pInputEnabled || pTapFrame == Time.frameCount )
 		{
 			return;
 		}
@@ -41,6 +43,7 @@ public class clMenuTouchComponent : MonoBehaviour
 			Vector3 lPoint = clMenuManager.GetInstance().pMenuCameraObject.ScreenToWorldPoint( lTouch.position );
 			if ( pCollider == Physics2D.OverlapPoint( new Vector2( lPoint.x, lPoint.y ) ) )
 			{
+				pTapFrame = Time.frameCount;
 				mTap();
 				return;
 			}

@@ -12,6 +12,10 @@ namespace UnityEngine
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		/// <summary>Game time since the start (or the last EngineHost.Reset).</summary>
 		public static float time { get; internal set; }
+		/// <summary>Frames run since the start (or the last EngineHost.Reset).</summary>
+		public static int frameCount => EngineHost.frameNo;
+		/// <summary>How fast game time runs: 0 holds it (and the fixed steps) still.</summary>
+		public static float timeScale { get; set; } = 1f;
 	}
 
 	/// <summary>Log lines go to standard output.</summary>

@@ -48,6 +48,7 @@ namespace UnityEngine
 		public static void Frame(float dt)
 		{
 			frameNo++;
+			dt *= Time.timeScale;
 			Time.time += dt;
 			Time.deltaTime = dt;
 			foreach (var b in behaviours.ToArray()) if (Runnable(b)) EnsureStarted(b);
@@ -80,7 +81,7 @@ namespace UnityEngine
 			foreach (var g in all) { g.destroyed = true; foreach (var c in g.comps) c.destroyed = true; }
 			all.Clear(); behaviours.Clear(); colliders.Clear(); colliders2D.Clear(); bodies.Clear(); coroutines.Clear(); doomed.Clear();
 			loading = false; suppressAwake = 0; frameNo = 0; fixedTime = 0;
-			Time.time = 0; Time.deltaTime = 0; Time.fixedDeltaTime = 0.02f;
+			Time.time = 0; Time.timeScale = 1; Time.deltaTime = 0; Time.fixedDeltaTime = 0.02f;
 			Input.Reset(); Resources.Reset(); LayerMask.ResetNames(); AudioSource.Played.Clear();
 		}
 
