@@ -12,13 +12,18 @@ public class clScreenFader
 
 	private static bool		pFading;
 	private static float	pElapsed;
+	private static float	pFrom;
+	private static float	pTo;
 
 	public static bool mFade( int aDepth, Color aColor, float aFrom, float aTo, float aSeconds, bool aHideWhenDone )
 	{
-		if ( !pFading )
+		// A fade asked for with other ends starts over, even when the last one was left unfinished.
+		if ( !pFading || aFrom != pFrom || aTo != pTo )
 		{
 			pFading		= true;
 			pElapsed	= 0.0f;
+			pFrom		= aFrom;
+			pTo			= aTo;
 		}
 		else
 		{
