@@ -20,7 +20,7 @@ public class GameFlowTests
 	{
 		game ??= new TestGame();
 		UnityEngine.Random.InitState(7);
-		game.Do("wait 1.5"); // past the menu's 1 s fade-in (a Play tap during it skips the fade to black)
+		game.Do("wait 1.5"); // past the menu's 1 s fade-in
 		if (best != null) Profile.mSetScore(best.Value);
 		if (size != null) Idle.strengthLevel = size.Value;
 		game.Do("tap Play");
