@@ -2,10 +2,10 @@ using UnityEngine;
 
 /// <summary>
 /// The game's start, in the scene. On Awake, before any Start, it makes the managers from their
-/// "Managers/" prefabs and fills clGameRefs, then loads
-/// the pattern defs and the language. Once the game manager has run its Start (which registers it
-/// in clGameRefs) it shows the main menu through mStart, then loads the idle data, whose offline
-/// earnings popup needs that menu, and brings the map in step.
+/// "Managers/" prefabs and fills clGameRefs, then loads the pattern defs and the language. Once the
+/// game manager has run its Start (which registers it in clGameRefs) it shows the main menu through
+/// mStart, then loads the idle data, whose offline earnings popup needs that menu, and brings the
+/// map in step.
 /// </summary>
 public class clLoader : MonoBehaviour {
 	private bool pStarted;
