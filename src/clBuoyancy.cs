@@ -99,11 +99,8 @@ public class clBuoyancy : MonoBehaviour
 					finalDipRange = dipRange + UnityEngine.Random.Range (0.0f, dipRangeRand);
 				}
 
-				// The rest pose is re-sampled on waking, so it takes any movement made while
-				// frozen.
-				origRotZ = transform.localRotation.eulerAngles.z;
-				origPosY = transform.localPosition.y;
-
+				// The rest pose stays the one taken at Start: the pose left while frozen holds the
+				// bob's offset, and half the period brings the object back to rest.
 				elapsedTime = finalInterpTime * 0.5f;
 			}
 		}

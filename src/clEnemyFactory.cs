@@ -526,8 +526,8 @@ public class clEnemyFactory : MonoBehaviour
 	//Finds an available enemy of the requested type index and return it.
 	public int GetEnemyOfTypeIndex(int typeIndex, bool warnOutOfCache)
 	{
-		// The bound comes from the starting-index table, which may be longer than the prefab list.
-		if(typeIndex < 0 || typeIndex >= enemyTypeStartingIndexes.Length)
+		// Only types with a prefab have a slice; the count table may be longer than the prefab list.
+		if(typeIndex < 0 || typeIndex >= enemyPrefabs.Length)
 		{
 			Debug.Log("ERROR -> unable to get enemy type: " + typeIndex);
 			// Pauses the editor so a bad type index is seen at once; a -1 return is still given.

@@ -57,10 +57,10 @@ public class clEngine : MonoBehaviour {
 
     /// <summary>
     /// Freezes scrolling and starts the two-phase slow-motion curve; the pre-freeze speed is kept
-    /// so phase 1 can climb back to it.
+    /// so phase 1 can climb back to it (a slow motion already running keeps the speed it saved).
     /// </summary>
     public void DoSlowMotion() {
-        scrollFactorBackup = scrollFactor;
+        if (slowMotionState == -1) scrollFactorBackup = scrollFactor;
         scrollFactor = 0;
         slowMotionState = 0;
         slowMotionElapsedTime = 0f;

@@ -121,10 +121,10 @@ public class clHUD : MonoBehaviour
 	{
         float lAspect = clGameRefs.pMainCamera.pScript.pCamera.aspect;
 
-        int lVal = 0;
+        int lVal = 6;
 
         // The checks run in ascending order so the last one that passes wins; for example an
-        // aspect of 0.61 gives index 3. Narrower screens below 0.46 keep index 0.
+        // aspect of 0.61 gives index 3. Narrower screens below 0.46 keep index 6, the narrowest.
         if (lAspect >= 0.46f) lVal = 6;
         if (lAspect >= 0.56f) lVal = 5;
         if (lAspect >= 0.58f) lVal = 4;

@@ -460,8 +460,8 @@ public class clIdleManager : MonoBehaviour {
 
     public void NTF_BTN_COLLECT_RUN(clNotification n)
     {
-        // The popup supplies "result" as an int: 0 means collect, and 1 is handled elsewhere
-        // through HasVideoRewardResult.
+        // The popup supplies "result" as an int: 0 means collect, and 1 marks the run money as
+        // the target that HasVideoRewardResult collects when the video ends.
         int result = (int)n.pData["result"];
         switch (result)
         {
@@ -474,6 +474,7 @@ public class clIdleManager : MonoBehaviour {
                 }
             case 1 : //Video reward
                 {
+                    this.videoRewardTarget = cVIDEO_REWARD_TARGET_COLLECT_END_RUN;
                     break;
                 }
             default:
@@ -686,6 +687,7 @@ public class clIdleManager : MonoBehaviour {
                 }
             case 1: //Video reward
                 {
+                    this.videoRewardTarget = cVIDEO_REWARD_TARGET_COLLECT_OFFLINE;
                     break;
                 }
             default:

@@ -321,6 +321,7 @@ public class clInterface : MonoBehaviour
 		powerDepleted = false;
 
 		icoFull.SetActive(false);
+		txtProgressObjectCount.gameObject.SetActive(true);
 	}
 
 	public void EnableIcoFull()

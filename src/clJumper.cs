@@ -450,9 +450,10 @@ public class clJumper : MonoBehaviour
                     currentObjectCount++;
 
                 }
-                else
+                else if (clGameRefs.pProfileManager.mGetVibration() && enemyScript.GUID != refusedGUID)
                 {
-                    // A failed attach gives heavy feedback regardless of the vibration setting.
+                    // A failed attach gives one heavy pulse per object, if vibration is on.
+                    refusedGUID = enemyScript.GUID;
                     clIOSTools.Impact(clIOSTools.ImpactFeedback.Heavy);
                 }
 
@@ -750,6 +751,7 @@ public class clJumper : MonoBehaviour
     public float flightPreviousY;
 
     public int hoardedObjectsThisRun;
+    int refusedGUID;
 
     public int currentObjectCount;
     public bool endRunEnabledOnInterface;

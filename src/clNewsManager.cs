@@ -98,7 +98,7 @@ public class clNewsManager : MonoBehaviour
 		else if ( fileRequest.isDone )
 		{
 			byte[] theBytes = fileRequest.bytes;
-			System.IO.FileStream theF = new System.IO.FileStream( aSavePath, System.IO.FileMode.Create );
+			using System.IO.FileStream theF = new System.IO.FileStream( aSavePath, System.IO.FileMode.Create );
 			theF.Write( theBytes, 0, theBytes.Length );
 			theF.Flush();
 			theF.Close();
@@ -149,8 +149,8 @@ public class clNewsManager : MonoBehaviour
 
 		try
 		{
-			System.IO.FileStream      theFile   = new System.IO.FileStream( pDataPath, System.IO.FileMode.Open );
-			System.IO.BinaryReader    theReader = new System.IO.BinaryReader( theFile );
+			using System.IO.FileStream      theFile   = new System.IO.FileStream( pDataPath, System.IO.FileMode.Open );
+			using System.IO.BinaryReader    theReader = new System.IO.BinaryReader( theFile );
 			if ( theReader != null )
 			{
 				pData.pVersion    = theReader.ReadInt32();
@@ -239,8 +239,8 @@ public class clNewsManager : MonoBehaviour
 	{
 		try
 		{
-			System.IO.FileStream   theFile   = new System.IO.FileStream( pImagePath, System.IO.FileMode.Open );
-			System.IO.BinaryReader theReader = new System.IO.BinaryReader( theFile );
+			using System.IO.FileStream   theFile   = new System.IO.FileStream( pImagePath, System.IO.FileMode.Open );
+			using System.IO.BinaryReader theReader = new System.IO.BinaryReader( theFile );
 			if ( theReader != null )
 			{
 				// ReadString expects a length prefix before each string. 2 × (1 prefix byte + 64

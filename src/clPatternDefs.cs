@@ -211,9 +211,7 @@ public class clPatternDefs
 
                 for (int step = 0; step < p.pAllPatterns[diff].pPattern[pat].Length; step++)
                 {
-                    // Each step overwrites output, so only the last step of each pattern reaches
-                    // the log.
-                    output = "PI: " + p.pAllPatterns[diff].pPattern[pat][step].patternInstruction;
+                    output += "\nPI: " + p.pAllPatterns[diff].pPattern[pat][step].patternInstruction;
                     output += " pa: " + p.pAllPatterns[diff].pPattern[pat][step].patternParam1;
                     output += " pb: " + p.pAllPatterns[diff].pPattern[pat][step].patternParam2;
 

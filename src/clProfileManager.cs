@@ -60,8 +60,8 @@ public class clProfileManager : MonoBehaviour {
 		try
 		{
 			// Load the file
-			System.IO.FileStream      theFile   = new System.IO.FileStream( pFilePath, System.IO.FileMode.Open );
-			System.IO.BinaryReader    theReader = new System.IO.BinaryReader( theFile );
+			using System.IO.FileStream      theFile   = new System.IO.FileStream( pFilePath, System.IO.FileMode.Open );
+			using System.IO.BinaryReader    theReader = new System.IO.BinaryReader( theFile );
 			if ( theReader != null )
 			{
 				pData.pVersion = theReader.ReadInt32();

@@ -364,10 +364,10 @@ public class clSwipeControl : MonoBehaviour
 			if ( isRollOverStateOn == true )
 			{
 				isRollOverStateOn = false;
+
+				// Only the instance that held the contact releases the shared grip.
+				swipeControlHasGrip = false;
 			}
-			
-			// Any frame without contact on this instance releases the shared grip.
-			swipeControlHasGrip = false;
 		}
 		
 		

@@ -118,6 +118,60 @@ public class GameFlowTests
 	}
 
 	[Fact]
+	public void FlightPulsesOnceForEachObjectTooBigToGrabAndNotAtAllWithVibrationOff()
+	{
+		foreach (bool vibration in new[] { true, false })
+		{
+			var game = Play(best: 10);
+			Profile.mSetVibration(vibration);
+			Throw(game, 0.01f);
+			int pulses = StandIns.Haptics.Count, heavy = 0;
+			while (E.jumper.transform.position.z < 160)
+			{
+				int before = StandIns.Haptics.Count;
+				game.Player.Frames(1);
+				if (StandIns.Haptics.Last == StandIns.HapticStyle.Heavy) heavy += StandIns.Haptics.Count - before;
+			}
+			// This seeded flight bumps into two objects above SIZE level 0.
+			Assert.Equal(vibration ? 2 : 0, heavy);
+			if (!vibration) Assert.Equal(pulses, StandIns.Haptics.Count);
+		}
+	}
+
+	[Fact]
+	public void SlowMotionAskedAgainWhileRunningStillReturnsToFullSpeed()
+	{
+		var game = Play(best: 10);
+		Throw(game, 0.01f);
+		game.Do("wait 1");
+		E.DoSlowMotion();
+		game.Do("wait 0.2");
+		Assert.Equal(0.2f, clEngine.scrollFactor);
+		E.DoSlowMotion();
+		game.Do("wait 1");
+		Assert.Equal(1f, clEngine.scrollFactor);
+	}
+
+	[Fact]
+	public void HudOnAScreenNarrowerThanItsLayoutsTakesTheNarrowest()
+	{
+		int width = Screen.width, height = Screen.height;
+		Screen.width = 900;
+		Screen.height = 2000;
+		try
+		{
+			Play(best: 10);
+			Assert.Equal(-2.46f, clGameRefs.pHUD.pScript.pPoints.pTransform.position.x);
+			Assert.Equal(2.05f, clGameRefs.pHUD.pScript.pTokens.pTransform.position.x);
+		}
+		finally
+		{
+			Screen.width = width;
+			Screen.height = height;
+		}
+	}
+
+	[Fact]
 	public void ProgressShowsTheRunMoneyAndANewBestOnceTheBestIsPassed()
 	{
 		var game = Play(best: 100);

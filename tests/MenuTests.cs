@@ -82,6 +82,25 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void TheVideoChoiceCollectsDoubleOnceTheVideoEnds()
+	{
+		var game = Launch(minutesAway: 10);
+		Assert.Equal("page 0 popups 17", Popups(game));
+		// The popup's second button (the video), then the ad network's report that it was watched.
+		GameScene.Popups.mButton1();
+		clIdleManager.GetInstance().HasVideoRewardResult(true);
+		Assert.Equal(60, Money);
+		game.Do("tap Play", "wait 2", "tap Throw");
+		EndRunWhenFull(game);
+		Assert.Equal("page - popups 16", Popups(game));
+		GameScene.Popups.mButton1();
+		clIdleManager.GetInstance().HasVideoRewardResult(true);
+		Assert.Equal(60 + 2 * clIdleManager.GetInstance().runScore, Money);
+		game.Do("wait 3");
+		Assert.Equal(clJumper.ePlayerState.IDLE, clGameRefs.pEngine.pScript.jumper.currentState);
+	}
+
+	[Fact]
 	public void OfflineEarningsComingDuringAFlightWaitForTheRunMoneyCollect()
 	{
 		var game = Launch();

@@ -96,6 +96,34 @@ public class RoadTests
 	}
 
 	[Fact]
+	public void ABoatLeavingTheCameraRangeAndComingBackBobsAroundTheSamePose()
+	{
+		var game = new TestGame();
+		game.Do("wait 1");
+		var boat = new GameObject("Boat").AddComponent<clBuoyancy>();
+		boat.axisTiltZ = boat.dip = true;
+		Transform t = boat.transform;
+		float restY = 0, nearZ = clGameRefs.pMainCamera.pTransform.position.z + 50;
+		t.position = new Vector3(0, restY, nearZ);
+		// Five times it goes out of range near the top of its dip and comes back.
+		for (int i = 0; i < 5; i++)
+		{
+			for (int f = 0; t.position.y - restY < 0.25f; f++) { Assert.True(f < 300); game.Player.Frames(1); }
+			t.position += new Vector3(0, 0, 200);
+			game.Player.Frames(1);
+			t.position -= new Vector3(0, 0, 200);
+			game.Player.Frames(1);
+		}
+		for (int f = 0; f < 180; f++)
+		{
+			game.Player.Frames(1);
+			Assert.InRange(t.position.y - restY, -0.41f, 0.41f);
+			float tilt = t.localRotation.eulerAngles.z;
+			Assert.InRange(tilt > 180 ? tilt - 360 : tilt, -2.21f, 2.21f);
+		}
+	}
+
+	[Fact]
 	public void AfterTheEasyListTheDispenserMovesOnToMediumThenHard()
 	{
 		var game = new TestGame();
