@@ -109,6 +109,7 @@ public static class GameScene
 		gmButtons.Add(Button("MainMenuButton", p, 0, -0.5f, 0, 3, 1, "MAIN MENU", null, null, "mEventGameOverBtMainMenu"));
 		Page(3, "Tutorial", "HOW TO PLAY", true);
 		p = Page(4, "Pause", "PAUSED", false);
+		Sprite("PausePanel", p, 0, 0, 8, 10).gameObject.AddComponent<BoxCollider2D>();	// takes the touches meant for the idle screen
 		Button("Resume", p, 0, 1, 0, 3, 1, "RESUME", null, mm, "mEventBtResume");
 
 		p = Page(5, "Shop", "SHOP", true);

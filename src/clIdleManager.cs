@@ -621,7 +621,7 @@ public class clIdleManager : MonoBehaviour {
 
         // While an end run popup, an unlock popup or a jump is in progress, the idle data is
         // snapshotted and evaluation is deferred to EvaluateDelayedOfflineEarnings. The snapshot
-        // keeps the earlier lastSession even if a save happens in between.
+        // keeps the earlier lastSession even if a save or another resume happens in between.
         if (clPopupEndRun.isActive || clPopupFunnyUnlock.isActive || clJumper.isFlying)
         {
             if(clPopupEndRun.isActive)
@@ -633,7 +633,8 @@ public class clIdleManager : MonoBehaviour {
             if (clJumper.isFlying)
                 Debug.Log("Canceling offline earning due to jumper flying...Delaying offline calculation");
 
-            this.delayedData = clGameRefs.pProfileManager.mGetIdleData();
+            if (!this.delayedIdleEarningsEvaluationRequest)
+                this.delayedData = clGameRefs.pProfileManager.mGetIdleData();
             this.delayedIdleEarningsEvaluationRequest = true;
             return;
         }

@@ -107,6 +107,7 @@ public class MenuTests
 		game.Do("tap Play", "wait 2", "tap Throw", "wait 1");
 		Away(game, 10);
 		Assert.Equal("page - popups -", Popups(game));
+		Away(game, 0.5); // a second short absence keeps the first one's minutes
 		EndRunWhenFull(game);
 		Assert.Equal("page - popups 16", Popups(game));
 		game.Do("tap Collect");
@@ -142,10 +143,14 @@ public class MenuTests
 	[Fact]
 	public void PauseShowsThePausePageAndResumeLetsTheRunEnd()
 	{
-		var game = new TestGame();
-		game.Do("wait 1", "tap Pause");
+		var game = Launch();
+		game.Do("tap Pause");
 		Assert.Equal("page 0 popups -", Popups(game));
-		game.Do("tap Play", "wait 2", "tap Throw", "wait 2", "tap Pause");
+		game.Do("tap Play", "wait 2", "tap Pause");
+		// The pause page covers the idle screen: nothing under it opens until Resume.
+		game.Do("tap Shop", "wait 1");
+		Assert.Equal("page 4 popups -", Popups(game));
+		game.Do("tap Resume", "tap Throw", "wait 2", "tap Pause");
 		Assert.Equal("page 4 popups -", Popups(game));
 		var ball = clGameRefs.pEngine.pScript.jumper.transform.position;
 		game.Do("wait 2");
