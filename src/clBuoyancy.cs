@@ -74,6 +74,14 @@ public class clBuoyancy : MonoBehaviour
 			if (angRangeZ > camActivationRangeZ)
 			{
 				// we are too far away to deactivate ::: BUT;;; sit around and wait till we get to the camera so we can renew our values
+				// Leaving the range puts the object back at its rest pose, so waking samples that pose.
+				if (getNewValues == false)
+				{
+					if (axisTiltZ == true)
+						transform.localRotation = Quaternion.Euler(transform.localRotation.eulerAngles.x, transform.localRotation.eulerAngles.y, origRotZ);
+					if (dip == true)
+						transform.localPosition = new Vector3(transform.localPosition.x, origPosY, transform.localPosition.z);
+				}
 				getNewValues = true;
 				return;
 			}
@@ -99,8 +107,10 @@ public class clBuoyancy : MonoBehaviour
 					finalDipRange = dipRange + UnityEngine.Random.Range (0.0f, dipRangeRand);
 				}
 
-				// The rest pose stays the one taken at Start: the pose left while frozen holds the
-				// bob's offset, and half the period brings the object back to rest.
+				// The rest pose is re-sampled on waking; leaving the range put the object back at it.
+				origRotZ = transform.localRotation.eulerAngles.z;
+				origPosY = transform.localPosition.y;
+
 				elapsedTime = finalInterpTime * 0.5f;
 			}
 		}

@@ -82,8 +82,9 @@ public class clNewsManager : MonoBehaviour
 	public string		pStoreURL; // URL of current banner
 
 	/// <summary>
-	/// On success the whole response overwrites aSavePath, since FileMode.Create truncates. On any
-	/// error only cRESULT_ERROR_MISC is reported and the previous file is kept.
+	/// On success the whole response overwrites aSavePath, since FileMode.Create truncates. On a
+	/// download error only cRESULT_ERROR_MISC is reported and the previous file is kept; a failed
+	/// write reports cRESULT_ERROR_MISC too.
 	/// </summary>
 	private IEnumerator mDownloadFile( string aURL, string aSavePath, Action<int> aCallback )
 	{
@@ -98,10 +99,19 @@ public class clNewsManager : MonoBehaviour
 		else if ( fileRequest.isDone )
 		{
 			byte[] theBytes = fileRequest.bytes;
-			using System.IO.FileStream theF = new System.IO.FileStream( aSavePath, System.IO.FileMode.Create );
-			theF.Write( theBytes, 0, theBytes.Length );
-			theF.Flush();
-			theF.Close();
+			try
+			{
+				using System.IO.FileStream theF = new System.IO.FileStream( aSavePath, System.IO.FileMode.Create );
+				theF.Write( theBytes, 0, theBytes.Length );
+				theF.Flush();
+				theF.Close();
+			}
+			catch ( Exception theException )
+			{
+				Debug.Log( "NF: Error: " + theException.Message );
+				aCallback( cRESULT_ERROR_MISC );
+				yield break;
+			}
 			aCallback( cRESULT_OK );
 		}
 	}
