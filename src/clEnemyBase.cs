@@ -275,7 +275,7 @@ public abstract class clEnemyBase : MonoBehaviour {
 					break;
 			}
 
-			clGameRefs.pSoundManager.mPlaySound(21);//POWER_DESTROY
+			clGameRefs.pSoundManager.mPlaySound(clGameDefs.cSOUND_POWERUP);
 
 			HandleDisableColider();
 			return false;

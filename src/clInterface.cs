@@ -348,7 +348,7 @@ public class clInterface : MonoBehaviour
 
 			if (!progressTargetReached)
 			{
-				clGameRefs.pSoundManager.mPlaySound(6);
+				clGameRefs.pSoundManager.mPlaySound(clGameDefs.cSOUND_TARGET_REACHED);
 				progressTargetReached = true;
 
 				srGaugeSprite.color = colorGaugeTargetReached;
@@ -364,7 +364,7 @@ public class clInterface : MonoBehaviour
 		if (!newHighScoreReached && hoardingValue > bestScoreValue)
 		{
 			newHighScoreReached = true;
-			clGameRefs.pSoundManager.mPlaySound(2);
+			clGameRefs.pSoundManager.mPlaySound(clGameDefs.cSOUND_NEW_HIGHSCORE);
 
 			// When the previous best is 0, the sound still plays but the "new best" text particle
 			// is skipped.
@@ -694,28 +694,28 @@ public class clInterface : MonoBehaviour
 	public void NTF_ACTIVATE_TAB_0()
 	{
 		ActivateTab(cTAB_STRENGTH);
-		clGameRefs.pSoundManager.mPlaySound(0);
+		clGameRefs.pSoundManager.mPlaySound(clGameDefs.cSOUND_CLICK_TAP);
 	}
 
 	// BTN SPEED
 	public void NTF_ACTIVATE_TAB_1()
 	{
 		ActivateTab(cTAB_SPEED);
-		clGameRefs.pSoundManager.mPlaySound(0);
+		clGameRefs.pSoundManager.mPlaySound(clGameDefs.cSOUND_CLICK_TAP);
 	}
 
 	// BTN SKIPPING
 	public void NTF_ACTIVATE_TAB_2()
 	{
 		ActivateTab(cTAB_SKIPPING);
-		clGameRefs.pSoundManager.mPlaySound(0);
+		clGameRefs.pSoundManager.mPlaySound(clGameDefs.cSOUND_CLICK_TAP);
 	}
 
 	// BTN OFFLINE
 	public void NTF_ACTIVATE_TAB_3()
 	{
 		ActivateTab(cTAB_OFFLINE);
-		clGameRefs.pSoundManager.mPlaySound(0);
+		clGameRefs.pSoundManager.mPlaySound(clGameDefs.cSOUND_CLICK_TAP);
 	}
 
 	// BTN UPGRADE
@@ -790,7 +790,7 @@ public class clInterface : MonoBehaviour
 
 		UpdateTopPivotData();
 
-		clGameRefs.pSoundManager.mPlaySound(12);
+		clGameRefs.pSoundManager.mPlaySound(clGameDefs.cSOUND_UPGRADE);
 	}
 
 	public void FireTextParticleNewBest()

@@ -441,7 +441,7 @@ public class clJumper : MonoBehaviour
                         FireFullFeedback("FULL");
                         
                         clGameRefs.pEngine.pScript.theInterface.EnableIcoFull();
-                        clGameRefs.pSoundManager.mPlaySound(20);
+                        clGameRefs.pSoundManager.mPlaySound(clGameDefs.cSOUND_FULL);
                         
                         endRunEnabledOnInterface = true;
                         clGameRefs.pEngine.pScript.theInterface.EnableEndRunButton();
@@ -591,7 +591,7 @@ public class clJumper : MonoBehaviour
             shutdownBlurState = cBOOST_PERFECT;
             clGameRefs.pMainCamera.pScript.SetBlur(true);
 
-            clGameRefs.pSoundManager.mPlaySound(8);
+            clGameRefs.pSoundManager.mPlaySound(clGameDefs.cSOUND_HYPER_THROW);
 
             if (clGameRefs.pProfileManager.mGetVibration())
             {

@@ -162,7 +162,7 @@ public class clPrecision : MonoBehaviour
             textToShow = clLocStrings.cLST_FEEDBACK_PERFECT[clGameData.pLocalization.pLanguageIdx];
             perfectCounter++;
 
-            clGameRefs.pSoundManager.mPlaySound(7);
+            clGameRefs.pSoundManager.mPlaySound(clGameDefs.cSOUND_PERFECT_PRECISION);
 
             if (clGameRefs.pProfileManager.mGetVibration())
             {
@@ -235,7 +235,7 @@ public class clPrecision : MonoBehaviour
 
                         clGameRefs.pEngine.pScript.theInterface.SpringOutMotivatorIfActive();
 
-                        clGameRefs.pSoundManager.mPlaySound(0);
+                        clGameRefs.pSoundManager.mPlaySound(clGameDefs.cSOUND_CLICK_TAP);
 
                         // The feedback step must run before LOCKED is set, because it updates
                         // perfectCounter, which the EXIT state reads.
