@@ -478,10 +478,10 @@ public class clInterface : MonoBehaviour
 		bool offlineState	 = (clIdleManager.GetInstance().GetOfflineUpgradeCost() <= value) || (cTAB_OFFLINE == videoUpgrade.videoUpgradeTargetTab);
 
 		// warningTabs is indexed by the cTAB_* constants, so its inspector order must match 0..3.
-		warningTabs[cTAB_STRENGTH].SetActive(strengthState && clIdleManager.GetInstance().strengthLevel < 199);
-		warningTabs[cTAB_SPEED].SetActive(speedState && clIdleManager.GetInstance().speedLevel < 199);
-		warningTabs[cTAB_SKIPPING].SetActive(skippingState && clIdleManager.GetInstance().skippingLevel < 199);
-		warningTabs[cTAB_OFFLINE].SetActive(offlineState && clIdleManager.GetInstance().offlineLevel < 199);
+		warningTabs[cTAB_STRENGTH].SetActive(strengthState && clIdleManager.GetInstance().strengthLevel < clIdleManager.cMAX_LEVEL);
+		warningTabs[cTAB_SPEED].SetActive(speedState && clIdleManager.GetInstance().speedLevel < clIdleManager.cMAX_LEVEL);
+		warningTabs[cTAB_SKIPPING].SetActive(skippingState && clIdleManager.GetInstance().skippingLevel < clIdleManager.cMAX_LEVEL);
+		warningTabs[cTAB_OFFLINE].SetActive(offlineState && clIdleManager.GetInstance().offlineLevel < clIdleManager.cMAX_LEVEL);
 	}
 
 	public bool CanUpgradeStat(int statIndex)
@@ -490,22 +490,22 @@ public class clInterface : MonoBehaviour
 		{
 			case cTAB_STRENGTH:
 			{
-				return (clIdleManager.GetInstance().strengthLevel < 199);
+				return (clIdleManager.GetInstance().strengthLevel < clIdleManager.cMAX_LEVEL);
 			}
 
 			case cTAB_SPEED:
 			{
-				return (clIdleManager.GetInstance().speedLevel < 199);
+				return (clIdleManager.GetInstance().speedLevel < clIdleManager.cMAX_LEVEL);
 			}
 
 			case cTAB_SKIPPING:
 			{
-				return (clIdleManager.GetInstance().skippingLevel < 199);
+				return (clIdleManager.GetInstance().skippingLevel < clIdleManager.cMAX_LEVEL);
 			}
 
 			case cTAB_OFFLINE:
 			{
-				return (clIdleManager.GetInstance().offlineLevel < 199);
+				return (clIdleManager.GetInstance().offlineLevel < clIdleManager.cMAX_LEVEL);
 			}
 		}
 
@@ -530,7 +530,7 @@ public class clInterface : MonoBehaviour
 				// blocks it.
 				if (idx == videoUpgrade.videoUpgradeTargetTab || cost <= clGameRefs.pProfileManager.mGetShopTokens())
 				{
-					if (clIdleManager.GetInstance().strengthLevel < 199)
+					if (clIdleManager.GetInstance().strengthLevel < clIdleManager.cMAX_LEVEL)
 					{
 						canUpgrade = true;
 					}
@@ -539,7 +539,7 @@ public class clInterface : MonoBehaviour
 				txtTabTitle.text = "SIZE";
 				txtTabDesc.text = "Get larger, more profitable stuff";
 
-				if (clIdleManager.GetInstance().strengthLevel < 199)
+				if (clIdleManager.GetInstance().strengthLevel < clIdleManager.cMAX_LEVEL)
 				{
 					// Levels are stored 0-based, so a stored level of 0 is shown as "Lv 1", and
 					// 199 shows "MAX".
@@ -562,7 +562,7 @@ public class clInterface : MonoBehaviour
 
 				if (idx == videoUpgrade.videoUpgradeTargetTab || cost <= clGameRefs.pProfileManager.mGetShopTokens())
 				{
-					if (clIdleManager.GetInstance().speedLevel < 199)
+					if (clIdleManager.GetInstance().speedLevel < clIdleManager.cMAX_LEVEL)
 					{
 						canUpgrade = true;
 					}
@@ -572,7 +572,7 @@ public class clInterface : MonoBehaviour
 
 				txtTabDesc.text = "Go further and grab more things";
 
-				if (clIdleManager.GetInstance().speedLevel < 199)
+				if (clIdleManager.GetInstance().speedLevel < clIdleManager.cMAX_LEVEL)
 				{
 					txtTabLevel.text = "Lv " + (clIdleManager.GetInstance().speedLevel + 1);
 					txtTabUpgradeCost.text = "Upgrade for " + clAuxFunctions.mFormatValue(cost) + "$";
@@ -593,7 +593,7 @@ public class clInterface : MonoBehaviour
 
 				if (idx == videoUpgrade.videoUpgradeTargetTab || cost <= clGameRefs.pProfileManager.mGetShopTokens())
 				{
-					if (clIdleManager.GetInstance().skippingLevel < 199)
+					if (clIdleManager.GetInstance().skippingLevel < clIdleManager.cMAX_LEVEL)
 					{
 						canUpgrade = true;
 					}
@@ -608,7 +608,7 @@ public class clInterface : MonoBehaviour
 
 				txtTabDesc.text = "Grab up to " + val + " " + s;
 
-				if (clIdleManager.GetInstance().skippingLevel < 199)
+				if (clIdleManager.GetInstance().skippingLevel < clIdleManager.cMAX_LEVEL)
 				{
 					txtTabLevel.text = "Lv " + (clIdleManager.GetInstance().skippingLevel + 1);
 					txtTabUpgradeCost.text = "Upgrade for " + clAuxFunctions.mFormatValue(cost) + "$";
@@ -629,7 +629,7 @@ public class clInterface : MonoBehaviour
 
 				if (idx == videoUpgrade.videoUpgradeTargetTab || cost <= clGameRefs.pProfileManager.mGetShopTokens())
 				{
-					if (clIdleManager.GetInstance().offlineLevel < 199)
+					if (clIdleManager.GetInstance().offlineLevel < clIdleManager.cMAX_LEVEL)
 					{
 						canUpgrade = true;
 					}
@@ -641,7 +641,7 @@ public class clInterface : MonoBehaviour
 				// and no decimals.
 				txtTabDesc.text = "Earning " + (clIdleManager.GetInstance().GetOfflineEarningsPerMinute() * 60).ToString("N0") + "$ per hour";
 
-				if (clIdleManager.GetInstance().offlineLevel < 199)
+				if (clIdleManager.GetInstance().offlineLevel < clIdleManager.cMAX_LEVEL)
 				{
 					txtTabLevel.text = "Lv " + (clIdleManager.GetInstance().offlineLevel + 1);
 					txtTabUpgradeCost.text = "Upgrade for " + clAuxFunctions.mFormatValue(cost) + "$";
@@ -866,7 +866,7 @@ public class clInterface : MonoBehaviour
 				// 199 cap. Levels are stored 0-based, so attachLevel 9 is shown as "SIZE 10".
 				for (int i = 1; i < clEnemyDispenser.cENEMY_META.Length; i++)
 				{
-					if (v < clEnemyDispenser.cENEMY_META[i].attachLevel && clEnemyDispenser.cENEMY_META[i].attachLevel <= 199)
+					if (v < clEnemyDispenser.cENEMY_META[i].attachLevel && clEnemyDispenser.cENEMY_META[i].attachLevel <= clIdleManager.cMAX_LEVEL)
 					{
 						txtMotivator.text = "Reach SIZE " + (clEnemyDispenser.cENEMY_META[i].attachLevel + 1) + " to\ngrab even larger objects";
 						entered = true;

@@ -72,7 +72,7 @@ public class clJumper : MonoBehaviour
         // strengthLevel is divided by 199, so levels 0..199 map across the lerp. For example,
         // level 0 gives 1.1 and level 199 gives 0.1. Higher levels fall outside that range and
         // extrapolate past the end.
-        downPitch = Mathf.Lerp(1.1f, 0.1f, clIdleManager.GetInstance().strengthLevel / 199f);
+        downPitch = Mathf.Lerp(1.1f, 0.1f, (float)clIdleManager.GetInstance().strengthLevel / clIdleManager.cMAX_LEVEL);
         downForce = 300f;
         currentState = ePlayerState.INIT;
     }
@@ -238,7 +238,7 @@ public class clJumper : MonoBehaviour
             // measured against its value during thrust.
             deltaRbZ = Mathf.Abs(rb.position.z - previousRbZ);
 
-            float speedmulti = idleManager.speedLevel / 199f;
+            float speedmulti = (float)idleManager.speedLevel / clIdleManager.cMAX_LEVEL;
             float sidemultiplyer = 1;
             // speedLevel 0..199 maps to a steering gain of 5..22. For example, level 99 gives
             // about 13.5.

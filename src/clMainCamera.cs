@@ -144,7 +144,7 @@ public class clMainCamera : MonoBehaviour
 
         // Strength level is normalised over 199, so level 199 reaches the far end of the offset
         // range; higher levels run past it.
-        float strengthNormalized = (float) clIdleManager.GetInstance().strengthLevel / 199f;
+        float strengthNormalized = (float)clIdleManager.GetInstance().strengthLevel / clIdleManager.cMAX_LEVEL;
 
         // Offset rises by up to 30 and pulls back by up to 40 as strength grows, e.g. level 99.5
         // gives +15 up and -20 back.
