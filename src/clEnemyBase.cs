@@ -99,7 +99,7 @@ public abstract class clEnemyBase : MonoBehaviour {
 		theCollider = GetComponent<Collider>();
 		usingCustomCollider = false;
 
-		hasAttached = 0;
+		hasAttached = ATTACH_STATE.IN_REGULAR_PLAY;
 
 		maestro = clGameRefs.pEngine.pScript.maestro;
 		jumper = clGameRefs.pEngine.pScript.jumper;
@@ -253,7 +253,7 @@ public abstract class clEnemyBase : MonoBehaviour {
 	{		
 		// hasAttached is 0 when free, 3 when attached and 5 when back in the pool without a
 		// Rigidbody. Any nonzero value refuses a new attach.
-		if(hasAttached != 0)
+		if(hasAttached != ATTACH_STATE.IN_REGULAR_PLAY)
 		{
 			
 			return false;
@@ -263,7 +263,7 @@ public abstract class clEnemyBase : MonoBehaviour {
 		// Type 19 never attaches. Mesh 0 gives a speed boost, mesh 1 a jump boost, and any other
 		// mesh only plays the sound. The collider is turned off so the same contact cannot fire
 		// the boost again.
-		if(factoryType == 19)//power-up spikes
+		if(factoryType == clEnemyFactory.cENEMY_S)//power-up spikes
 		{
 			switch (activeMeshIndex)
 			{
@@ -293,7 +293,7 @@ public abstract class clEnemyBase : MonoBehaviour {
 			
 			this.enabled = false;
 
-			if(factoryType == 13 || factoryType == 14)//pie and donut enemy
+			if(factoryType == clEnemyFactory.cENEMY_M || factoryType == clEnemyFactory.cENEMY_N)//pie and donut enemy
 			{
 				this.transform.localScale = new Vector3(0.4f, 0.4f, 0.4f);
 				rb.position = new Vector3(jumper.rb.position.x, jumper.rb.position.y, jumper.rb.position.z);
@@ -333,7 +333,7 @@ public abstract class clEnemyBase : MonoBehaviour {
 			this.transform.position = clEnemyFactory.cDEFAULT_ENEMY_POSITION;
 			this.transform.rotation = Quaternion.identity;
 
-			hasAttached = 5;
+			hasAttached = ATTACH_STATE.REL_POSITION_TO_IMPACT;
 			reenablePhysicsFrameCount = 2;
 
 			this.enabled = true;
@@ -354,7 +354,7 @@ public abstract class clEnemyBase : MonoBehaviour {
 		isAvailable = true;
 		isDoneWithPlayer = false;
 		currentState = STATE_LIMBO;
-		hasAttached = 0;
+		hasAttached = ATTACH_STATE.IN_REGULAR_PLAY;
 
 	}
 }

@@ -77,7 +77,7 @@ public class clEnemyFactory : MonoBehaviour
 		
 		// First tier: strength below the attach level of dispenser entry 2 gets mostly A, the
 		// enemy with the largest count here.
-		if(statLevel < clEnemyDispenser.cENEMY_META[2].attachLevel)
+		if(statLevel < clEnemyDispenser.cENEMY_META[cENEMY_B].attachLevel)
 		{
 			enemyTypeCacheCount[cENEMY_A] = 420;
 			enemyTypeCacheCount[cENEMY_B] = 30;
@@ -101,7 +101,7 @@ public class clEnemyFactory : MonoBehaviour
 			enemyTypeCacheCount[cENEMY_R] = 1;
 			enemyTypeCacheCount[cENEMY_S] = 2;
 		}
-		else if(statLevel < clEnemyDispenser.cENEMY_META[3].attachLevel)
+		else if(statLevel < clEnemyDispenser.cENEMY_META[cENEMY_C].attachLevel)
 		{
 			enemyTypeCacheCount[cENEMY_A] = 220;
 			enemyTypeCacheCount[cENEMY_B] = 200;
@@ -126,7 +126,7 @@ public class clEnemyFactory : MonoBehaviour
 			enemyTypeCacheCount[cENEMY_S] = 2;
 
 		}
-		else if(statLevel < clEnemyDispenser.cENEMY_META[4].attachLevel)
+		else if(statLevel < clEnemyDispenser.cENEMY_META[cENEMY_D].attachLevel)
 		{
 			enemyTypeCacheCount[cENEMY_A] = 150;
 			enemyTypeCacheCount[cENEMY_B] = 160;
@@ -151,7 +151,7 @@ public class clEnemyFactory : MonoBehaviour
 			enemyTypeCacheCount[cENEMY_S] = 2;
 		}
 
-		else if(statLevel < clEnemyDispenser.cENEMY_META[5].attachLevel)
+		else if(statLevel < clEnemyDispenser.cENEMY_META[cENEMY_E].attachLevel)
 		{
 			enemyTypeCacheCount[cENEMY_A] = 100;
 			enemyTypeCacheCount[cENEMY_B] = 200;
@@ -175,7 +175,7 @@ public class clEnemyFactory : MonoBehaviour
 			enemyTypeCacheCount[cENEMY_R] = 1;
 			enemyTypeCacheCount[cENEMY_S] = 2;
 		}
-		else if(statLevel < clEnemyDispenser.cENEMY_META[6].attachLevel)
+		else if(statLevel < clEnemyDispenser.cENEMY_META[cENEMY_F].attachLevel)
 		{
 			enemyTypeCacheCount[cENEMY_A] = 80;
 			enemyTypeCacheCount[cENEMY_B] = 100;
@@ -199,7 +199,7 @@ public class clEnemyFactory : MonoBehaviour
 			enemyTypeCacheCount[cENEMY_R] = 1;
 			enemyTypeCacheCount[cENEMY_S] = 2;
 		}
-		else if(statLevel < clEnemyDispenser.cENEMY_META[7].attachLevel)
+		else if(statLevel < clEnemyDispenser.cENEMY_META[cENEMY_G].attachLevel)
 		{
 			enemyTypeCacheCount[cENEMY_A] = 20;
 			enemyTypeCacheCount[cENEMY_B] = 30;
@@ -224,7 +224,7 @@ public class clEnemyFactory : MonoBehaviour
 			enemyTypeCacheCount[cENEMY_S] = 2;
 		}
 		
-		else if(statLevel < clEnemyDispenser.cENEMY_META[8].attachLevel)
+		else if(statLevel < clEnemyDispenser.cENEMY_META[cENEMY_H].attachLevel)
 		{
 			enemyTypeCacheCount[cENEMY_A] = 20;
 			enemyTypeCacheCount[cENEMY_B] = 20;
@@ -248,7 +248,7 @@ public class clEnemyFactory : MonoBehaviour
 			enemyTypeCacheCount[cENEMY_R] = 4;
 			enemyTypeCacheCount[cENEMY_S] = 2;
 		}
-		else if(statLevel < clEnemyDispenser.cENEMY_META[9].attachLevel)
+		else if(statLevel < clEnemyDispenser.cENEMY_META[cENEMY_I].attachLevel)
 		{
 			enemyTypeCacheCount[cENEMY_A] = 5;
 			enemyTypeCacheCount[cENEMY_B] = 5;
@@ -491,7 +491,7 @@ public class clEnemyFactory : MonoBehaviour
 					enemyArray[startingIndex].id  = startingIndex;
 					// Placeholder state that matches no state case in clEnemy_A, so a parked enemy
 					// does nothing in Update until Init sets a real state.
-					enemyArray[startingIndex].currentState = -333;
+					enemyArray[startingIndex].currentState = clEnemyBase.STATE_LIMBO;
 					enemyArray[startingIndex].factoryType = type;
 					enemyArray[startingIndex].isAvailable = true;
 					// Remembered so the enemy can be returned to this parked spot after it dies.

@@ -178,7 +178,7 @@ public class clEnemy_A : clEnemyBase
 				break;
 			}
 				//Re-Enable physics after X amount of frames
-			case -444:
+			case STATE_ATTACHED:
 			{				
 				if(hasAttached == ATTACH_STATE.REL_POSITION_TO_IMPACT)
 				{

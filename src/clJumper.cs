@@ -395,7 +395,7 @@ public class clJumper : MonoBehaviour
             {
                 // Process Attachment and Add score
                 
-                if (enemyScript.factoryType != 19)
+                if (enemyScript.factoryType != clEnemyFactory.cENEMY_S)
                 {
                     if (hoardedObjectsThisRun >= hoardingMaxObjects)
                     {
