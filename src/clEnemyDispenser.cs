@@ -459,13 +459,13 @@ public class clEnemyDispenser : MonoBehaviour {
 		// sequence mode.
 		switch (lPatternPtr[lPatternCursor].patternInstruction)
 		{
-			case -1:
+			case clPatternDefs.PI_NOP:
 				//do nothing
 				break;
-			case 1:
+			case clPatternDefs.PI_RND:
 				//do nothing
 				break;
-			case 2://repeat pattern
+			case clPatternDefs.PI_REP://repeat pattern
 
 				if (shufflePatternIndex != previousShufflePatternIndex)
 				{
@@ -483,17 +483,17 @@ public class clEnemyDispenser : MonoBehaviour {
 		}
 
 		// Every step must hold at least 31 entries in each node array.
-		for (int iNodes = 0; iNodes < 31; iNodes++)
+		for (int iNodes = 0; iNodes < clMaestro.cCOLUMNS; iNodes++)
 		{
 			switch (lPatternPtr[lPatternCursor].nodeInstruction[iNodes])
 			{
-				case 0://enemy
+				case clPatternDefs.NI_ENMY://enemy
 
 					int TYPE = lPatternPtr[lPatternCursor].nodeParamA[iNodes];
 					int ENMY_PARAM_B = lPatternPtr[lPatternCursor].nodeParamB[iNodes];
 					int ENMY_PARAM_C = lPatternPtr[lPatternCursor].nodeParamC[iNodes];
 
-					if (TYPE == 19)//power-up spikes
+					if (TYPE == clPatternDefs.NP_EN_S)//power-up spikes
 					{
 
 						// A type-19 node spawns with a chance of 1 in C; with C = 4,
@@ -517,8 +517,8 @@ public class clEnemyDispenser : MonoBehaviour {
 					// The row works out to Length - cursor - 1. For a 5-step pattern, cursor 4
 					// maps to row 0 and cursor 0 to row 4, so the first step read lands on the
 					// first row.
-					int maxStepper = 20 - lPatternPtr.Length;
-					int lStepperPatternIndex = maestro.GetNodeIndex(20 - lPatternCursor - 1 - maxStepper, iNodes);
+					int maxStepper = clMaestro.cROWS - lPatternPtr.Length;
+					int lStepperPatternIndex = maestro.GetNodeIndex(clMaestro.cROWS - lPatternCursor - 1 - maxStepper, iNodes);
 					maestro.PlaceEnemyAtNode(mySpawnEnemyIndex, lStepperPatternIndex, ENMY_PARAM_B, ENMY_PARAM_C);
 
 					if (dumpPatternDebugData)
@@ -528,11 +528,11 @@ public class clEnemyDispenser : MonoBehaviour {
 
 					break;
 
-				case 1://empty
+				case clPatternDefs.NI_DISA://empty
 					//do nothing
 					break;
 
-				case 2://tile block
+				case clPatternDefs.NI_TILE://tile block
 					int TILE_TEXTURE_INDEX = lPatternPtr[lPatternCursor].nodeParamA[iNodes];
 					clOceanManager.instance.RequestTileType(TILE_TEXTURE_INDEX);
 

@@ -217,18 +217,18 @@ public class clPatternDefs
 
                     output += " NI: ";
                     // Assumes each step has at least 31 nodes; the template holds only 7.
-                    for (int node = 0; node < 31; node++)
+                    for (int node = 0; node < clMaestro.cCOLUMNS; node++)
                     {
                         output += p.pAllPatterns[diff].pPattern[pat][step].nodeInstruction[node] + " , ";
                     }
 
                     output += " pa: ";
-                    for (int node = 0; node < 31; node++)
+                    for (int node = 0; node < clMaestro.cCOLUMNS; node++)
                     {
                         output += p.pAllPatterns[diff].pPattern[pat][step].nodeParamA[node] + " , ";
                     }
                     output += " pb: ";
-                    for (int node = 0; node < 31; node++)
+                    for (int node = 0; node < clMaestro.cCOLUMNS; node++)
                     {
                         output += p.pAllPatterns[diff].pPattern[pat][step].nodeParamB[node] + " , ";
                     }
