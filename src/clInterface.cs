@@ -14,7 +14,7 @@ public class clInterface : MonoBehaviour
 
 	public const int TAB_COUNT = 4;
 
-	public static int activeTab = 0;
+	public static int activeTab = cTAB_STRENGTH;
 
 	public struct stVideoUpgrade
 	{
@@ -603,7 +603,7 @@ public class clInterface : MonoBehaviour
 
 				// The item cap shown is the level plus 6. For example, level 0 reads "Grab up to 6
 				// items".
-				int val = clIdleManager.GetInstance().skippingLevel + 1 + 5;
+				int val = clIdleManager.GetInstance().skippingLevel + 1 + clJumper.cBASE_GRAB_COUNT;
 				string s = (val == 1) ? "item" : "items";
 
 				txtTabDesc.text = "Grab up to " + val + " " + s;

@@ -554,7 +554,7 @@ public class clJumper : MonoBehaviour
     {
 
         // A power throw adds 20% of base level speed on top of the precision-scaled speed.
-        speed = idleManager.GetSpeedForCurrentLevel() * (precision.valStage[1]) + (precision.powerThrow ? (idleManager.GetSpeedForCurrentLevel() * 0.2f) : 0);
+        speed = idleManager.GetSpeedForCurrentLevel() * (precision.valStage[clPrecision.STAGE_SPEED]) + (precision.powerThrow ? (idleManager.GetSpeedForCurrentLevel() * 0.2f) : 0);
         // Capacity is skippingLevel + 1 + 5. For example, level 0 allows 6 objects.
         hoardingMaxObjects = (idleManager.skippingLevel + 1) + clJumper.cBASE_GRAB_COUNT;
         hoardingMarketValueMultiplier = 1;

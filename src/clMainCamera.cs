@@ -109,7 +109,7 @@ public class clMainCamera : MonoBehaviour
 	/// </summary>
 	void Awake()
 	{
-        Application.targetFrameRate = 60;
+        Application.targetFrameRate = clGameDefs.cTARGET_FRAME_RATE;
 
 		postProcessingVolume = postProcessingObject.GetComponent<UnityEngine.Rendering.PostProcessing.PostProcessVolume>();
 		postProcessingVolume.profile.TryGetSettings(out depthOfField);

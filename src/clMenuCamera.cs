@@ -57,7 +57,7 @@ public class clMenuCamera : MonoBehaviour
     {
         // Aspect is measured against a reference ratio; the result is not used and only
         // mSetViewSize has effect.
-        float ar = pCamera.aspect / 0.7496617f;
+        float ar = pCamera.aspect / clGameDefs.cASPECT_RATIO;
         ar = ((ar - 1) * 2);
 
         mSetViewSize();

@@ -128,12 +128,12 @@ public class clMonoBase : MonoBehaviour
 			{
 				theInst.name = aParticle;
 
-				// World-space spawn under playfield folder 101 at aPosition. The local branch
-				// instead treats aPosition as an offset under pParticles and leaves the instance
-				// unparented if pParticles is null.
+				// World-space spawn under the playfield's particles folder at aPosition. The local
+				// branch instead treats aPosition as an offset under pParticles and leaves the
+				// instance unparented if pParticles is null.
 				if ( aLocal == false )
                 {
-                    theInst.transform.parent = clGameRefs.pPlayfield.mGetParentFolder(101);
+                    theInst.transform.parent = clGameRefs.pPlayfield.mGetParentFolder(clGameDefs.cGAME_ELEMENT_PARTICLE);
                     theInst.transform.position = aPosition;
                 }
 				else

@@ -104,7 +104,7 @@ public class clPrecision : MonoBehaviour
         else
         {
             // Insta-fire gives every stage a perfect value and throws at once, skipping the meter.
-            valStage[0] = valStage[1] = valStage[2] = 1;
+            valStage[STAGE_STRENGTH] = valStage[STAGE_SPEED] = valStage[STAGE_SKIPPING] = 1;
 
             currentState = eSTATE.DONE;
             clGameRefs.pEngine.pScript.jumper.Fly();
@@ -230,7 +230,7 @@ public class clPrecision : MonoBehaviour
 
                         // The value peaks at 1 at the centre and drops to 0.5 at either end, e.g.
                         // needle 0.4 gives 0.9.
-                        valStage[0] = valStage[1] = valStage[2] = (1 - Mathf.Abs(interpolator.currentIntepolationValue - 0.5f));
+                        valStage[STAGE_STRENGTH] = valStage[STAGE_SPEED] = valStage[STAGE_SKIPPING] = (1 - Mathf.Abs(interpolator.currentIntepolationValue - 0.5f));
                         anglePrecisionValue = interpolator.currentIntepolationValue;
 
                         clGameRefs.pEngine.pScript.theInterface.SpringOutMotivatorIfActive();

@@ -70,7 +70,7 @@ public class clTutorial : MonoBehaviour
 					// Input is locked until the skipping level rises above zero, which stage 1 in
 					// Update waits for.
 					clGameRefs.pEngine.pScript.precision.TutorialSetInputEnabled( false );
-					clGameRefs.pEngine.pScript.theInterface.ActivateTab( 2 );
+					clGameRefs.pEngine.pScript.theInterface.ActivateTab( clInterface.cTAB_SKIPPING );
 					clGameRefs.pEngine.pScript.theInterface.TutorialSetTabButtonInputEnabled( false );
 				}
 				else
