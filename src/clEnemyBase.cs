@@ -159,8 +159,6 @@ public abstract class clEnemyBase : MonoBehaviour {
 	    UnityEngine.Object lResource;
 		GameObject lParticle;
 		
-		bool lHasData = true;
-
 		string lResourcePath = "";
 		
 		// An empty name returns before anything is loaded or instantiated.
@@ -179,12 +177,12 @@ public abstract class clEnemyBase : MonoBehaviour {
 			// With aLocal false the particle goes under the engine transform at a world position;
 			// with aLocal true it goes under pParticles at a local position. Without pParticles it
 			// stays unparented at its prefab position.
-			if (aLocal == !lHasData)
+			if (aLocal == false)
 			{
 				lParticle.transform.parent = clGameRefs.pEngine.pTransform;
 				lParticle.transform.position = aPosition;
 			}
-			else if (aLocal == lHasData)
+			else if (aLocal == true)
 			{
 				if (pParticles != null)
 				{

@@ -325,7 +325,7 @@ public class clIdleManager : MonoBehaviour {
             {
                 Debug.Log("OFFLINE EARNINGS DEBUG");
                 Debug.Log("Upgrade cost: " + GetOfflineUpgradeCost());
-                Debug.Log("Earnings per minute: " + (long)earningsPerMinute);
+                Debug.Log("Earnings per minute: " + earningsPerMinute);
                 Debug.Log("minutes: " + minutes + "  | Total Earning: " + totalMoneyEarned.ToString("N"));
             }
 
@@ -340,8 +340,7 @@ public class clIdleManager : MonoBehaviour {
     {
         // The target grows quadratically: 500 * (1 + level^2). For example, level 0 gives 500,
         // level 2 gives 2500, and level 10 gives 50500.
-        int t = cUNLOCK_TARGET_BASE + (this.targetLevel * this.targetLevel * cUNLOCK_TARGET_BASE);
-        return t;
+        return cUNLOCK_TARGET_BASE + (this.targetLevel * this.targetLevel * cUNLOCK_TARGET_BASE);
     }
 
     public int GetNewTarget(int bestTarget)
@@ -524,7 +523,7 @@ public class clIdleManager : MonoBehaviour {
 
         // Updates targetLevel against the best score before saving, so the new target is
         // persisted.
-        int newTarget = GetNewTarget(clGameRefs.pProfileManager.mGetScoreBest());
+        GetNewTarget(clGameRefs.pProfileManager.mGetScoreBest());
 
         SaveData();
 

@@ -286,11 +286,11 @@ public class clInterface : MonoBehaviour
 		txtCurrency.text = clAuxFunctions.mFormatValue(clGameRefs.pProfileManager.mGetShopTokens()) + "$";
 
 		// score best
-		txtBest.text = clAuxFunctions.mFormatValue((long)clGameRefs.pProfileManager.mGetScoreBest());
+		txtBest.text = clAuxFunctions.mFormatValue(clGameRefs.pProfileManager.mGetScoreBest());
 
 		// objective
 		int bestTarget = clIdleManager.GetInstance().GetCurrentTarget();
-		txtObjective.text = "Profit " + clAuxFunctions.mFormatValue((long)bestTarget) + "$";
+		txtObjective.text = "Profit " + clAuxFunctions.mFormatValue(bestTarget) + "$";
 
 		if (clGameRefs.pProfileManager.mGetNextProductAvailableForPurchase() != -1)
 		{

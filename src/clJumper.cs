@@ -151,7 +151,7 @@ public class clJumper : MonoBehaviour
 
     public void UpdateSizeToIdleManager()
     {
-        size = (float)clIdleManager.GetInstance().GetStrengthForCurrentLevel();
+        size = clIdleManager.GetInstance().GetStrengthForCurrentLevel();
         transform.localScale = new Vector3(size, size, size);
         
         // Half the scale puts the sphere's bottom on y=0, and 0.1 lifts it a little above the
@@ -544,10 +544,10 @@ public class clJumper : MonoBehaviour
 
         // The shadow shrinks linearly with height and vanishes at y ≥ 30. For example, y=15 gives
         // half size.
-        float zpos = (float)pTransform.position.y / 30f;
-        zpos = 1f - Mathf.Clamp(zpos, 0, 1);
+        float shadowFactor = pTransform.position.y / 30f;
+        shadowFactor = 1f - Mathf.Clamp(shadowFactor, 0, 1);
 
-        shadowTransform.localScale = new Vector3(defaultShadowScale * zpos, defaultShadowScale * zpos, 1);
+        shadowTransform.localScale = new Vector3(defaultShadowScale * shadowFactor, defaultShadowScale * shadowFactor, 1);
     }
 
     public void Fly()

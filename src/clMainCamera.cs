@@ -140,8 +140,6 @@ public class clMainCamera : MonoBehaviour
     }
 
     public void UpdatePlayerOffsetToIdleManager() {
-        float lerpVal = clIdleManager.GetInstance().GetStrengthForCurrentLevel();
-
         // Strength level is normalised over 199, so level 199 reaches the far end of the offset
         // range; higher levels run past it.
         float strengthNormalized = (float)clIdleManager.GetInstance().strengthLevel / clIdleManager.cMAX_LEVEL;

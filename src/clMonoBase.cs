@@ -118,8 +118,6 @@ public class clMonoBase : MonoBehaviour
 	/// </summary>
 	protected void mFireParticle( string aParticle, Vector3 aPosition, bool aLocal )
 	{
-		bool aUseLocal = true;
-
 		if ( aParticle.Length > 0 )
 		{
 			string thePath = "Particles/PAR_" + aParticle;
@@ -138,7 +136,7 @@ public class clMonoBase : MonoBehaviour
                 }
 				else
 				{
-					if ( aLocal == aUseLocal )
+					if ( aLocal == true )
 					{
 						if ( pParticles != null )
 						{
