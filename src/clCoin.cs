@@ -1,5 +1,8 @@
 using UnityEngine;
 
+/// <summary>
+/// Coin collectible: taking damage grants one token and kills it.
+/// </summary>
 public class clCoin : clEnemyBase
 {
 	public	bool				hasAttacked;
@@ -10,9 +13,6 @@ public class clCoin : clEnemyBase
 	public const int			STATE_DIE = 1;
 	public const int			STATE_DEAD = 100;
 	
-	/// <summary>
-	/// Coin collectible: taking damage grants one token and kills it.
-	/// </summary>
 	public const float 			cENEMY_DEATH_X = 0.0f;
 	public const float 			cENEMY_START_X = 9.0f;
 	

@@ -515,7 +515,7 @@ public class clIdleManager : MonoBehaviour {
 
     public void CollectRunMoney(bool doubleAmount)
     {
-        // Doubling is done in long arithmetic, which avoids int overflow of runScore * 2.
+        // Doubling is done in int arithmetic, and only the result is widened to long.
         long earningsToCollect = doubleAmount ? this.runScore * 2 : this.runScore;
 
         clGameRefs.pProfileManager.mAddShopTokens(earningsToCollect);

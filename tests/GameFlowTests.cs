@@ -4,9 +4,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The jobs of a played game (issue 6) and the small classes they rest on (issue 3), each through a
-/// launch of the start driven by the player's commands. The road's random spawns are seeded, so a
-/// run grabs the same objects every time.
+/// What a played game does and the small classes it rests on, each through a launch of the start
+/// driven by the player's commands. The road's random spawns are seeded, so a run grabs the same
+/// objects every time.
 /// </summary>
 public class GameFlowTests
 {

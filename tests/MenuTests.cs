@@ -1,8 +1,8 @@
 using System;
 using Xunit;
 
-/// <summary>Issue 5's menus and popups played with taps: the unlock popup, offline earnings, the
-/// pages opened from the idle screen, pause.</summary>
+/// <summary>The menus and popups played with taps: the unlock popup, offline earnings, the pages
+/// opened from the idle screen, pause.</summary>
 public class MenuTests
 {
 	/// <summary>A relaunch on a profile past the tutorial (best 1, SIZE level 11 fills the 6 grabs with
